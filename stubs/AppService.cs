@@ -1,4 +1,4 @@
-// Stand-in for the Windows app service API: a connection reaches CameraService over a named pipe.
+// Stand-in for the Windows app service API and ValueSet: a connection reaches CameraService over a named pipe.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +46,7 @@ namespace Windows.ApplicationModel.AppService
         {
             try
             {
+                // Well under Switch's 5000 ms wait, so an absent service is not a timeout.
                 await pipe.ConnectAsync(2000);
             }
             catch (TimeoutException)
