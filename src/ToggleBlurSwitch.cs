@@ -34,15 +34,15 @@ namespace BlurSwitchCS
 
                     connection.AppServiceName = "Evritra.CameraControlBackgroundService";
                     connection.PackageFamilyName = "E0469640.SmartAppearance_5grkq8ppsgwt4";
-                    Task<AppServiceConnectionStatus> sevice_status = connection.OpenAsync().AsTask();
+                    Task<AppServiceConnectionStatus> service_status = connection.OpenAsync().AsTask();
                     // Wait blocks this thread for up to 5000 ms; on timeout the pending open is
                     // abandoned and the using block disposes the connection.
-                    if (!sevice_status.Wait(5000))
+                    if (!service_status.Wait(5000))
                     {
                         return STATUS_OPEN_TIMEOUT;
                     }
 
-                    if (sevice_status.Result != AppServiceConnectionStatus.Success)
+                    if (service_status.Result != AppServiceConnectionStatus.Success)
                     {
                         return STATUS_CONNECT_SVR_ERR;
                     }
